@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Cam : MonoBehaviour
+{
+    public TargetWalker Car;
+    public bool followCamera;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CrossingControl : MonoBehaviour
+{
+    public GameObject CrossingCar;
+
+    public void destoryTheCrossingCar()
+    {
+        Destroy(CrossingCar);
+    }
+}

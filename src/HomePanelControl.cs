@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class HomePanelControl : MonoBehaviour
+{
+    public static HomePanelControl Instance;
+
+    public GameObject VIPButton;
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    public void EnableHomePanel()
+    {
+        gameObject.SetActive(true);
+        CheckForButtonState();
+    }
+
+    public void DiableHomePanel()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void CheckForButtonState()
+    {
+        VIPButton.SetActive(PlayerPrefs.GetInt("VIP") == 0);
+    }
+}
