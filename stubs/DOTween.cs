@@ -139,19 +139,18 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Tween To(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float end) =>
+        static Tween To<T>(UnityEngine.Object target, float duration, Func<T> get, Func<T, float, T> at, Action<T> set) =>
             new Tween(target, duration, () =>
             {
-                float from = get();
-                return f => set(from + (end - from) * f);
+                T from = get();
+                return f => set(at(from, f));
             });
 
+        static Tween To(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float end) =>
+            To(target, duration, get, (from, f) => from + (end - from) * f, set);
+
         public static Tween DOScale(this Transform t, Vector3 end, float duration) =>
-            new Tween(t, duration, () =>
-            {
-                Vector3 from = t.localScale;
-                return f => t.localScale = Vector3.LerpUnclamped(from, end, f);
-            });
+            To(t, duration, () => t.localScale, (from, f) => Vector3.LerpUnclamped(from, end, f), v => t.localScale = v);
 
         public static Tween DOScale(this Transform t, float end, float duration) => t.DOScale(end * Vector3.one, duration);
 
@@ -171,10 +170,6 @@ namespace DG.Tweening
             To(r, duration, () => r.color.a, v => r.color = new Color(r.color.r, r.color.g, r.color.b, v), end);
 
         public static Tween DOColor(this Graphic g, Color end, float duration) =>
-            new Tween(g, duration, () =>
-            {
-                Color from = g.color;
-                return f => g.color = Color.LerpUnclamped(from, end, f);
-            });
+            To(g, duration, () => g.color, (from, f) => Color.LerpUnclamped(from, end, f), v => g.color = v);
     }
 }
