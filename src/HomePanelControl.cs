@@ -14,7 +14,6 @@ public class HomePanelControl : MonoBehaviour
     public void EnableHomePanel()
     {
         gameObject.SetActive(true);
-        CheckForButtonState();
     }
 
     public void DiableHomePanel()
