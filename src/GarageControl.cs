@@ -213,6 +213,7 @@ public class GarageControl : MonoBehaviour
 
     public void ButtonAtivity()
     {
+        int selectedPanelNumber = SelectedSubPanelNumber; //vip keeps its place, with the video panel's indicator and buttons
         for (int i = 0; i < ScrollIndicators.transform.childCount; i++)
         {
             ScrollIndicators.transform.GetChild(i).GetComponent<Image>().color = scrollOffColor;
@@ -264,11 +265,12 @@ public class GarageControl : MonoBehaviour
             });
         }
         previousSubPanelNumber = SelectedSubPanelNumber;
+        SelectedSubPanelNumber = selectedPanelNumber;
     }
 
     private void LerpToButton()
     {
-        float iconHandling = 1f / (SubPanels.Length - 2); //-2 uncommon ,-1 legendarVideo,-1 vip
+        float iconHandling = 1f / (SubPanels.Length - 1); //-1 uncommon-vip
         float values = iconHandling * SelectedSubPanelNumber;
         if (values >= 1)
             values = 1;

@@ -25,6 +25,7 @@ public class GarageTests : SceneTest
         GarageControl garage = OpenGarage();
 
         Assert.Equal(2, garage.SelectedSubPanelNumber);
+        Assert.Equal(2f / 3, garage.SR.horizontalNormalizedPosition, 3);
         Assert.Equal(garage.scrollOnColor, garage.ScrollIndicators.transform.GetChild(2).GetComponent<Image>().color);
         Assert.Equal(garage.scrollOffColor, garage.ScrollIndicators.transform.GetChild(0).GetComponent<Image>().color);
         Assert.Equal("看视频获取", garage.UnlockTypeText.text);
