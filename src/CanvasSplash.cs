@@ -18,7 +18,7 @@ public class CanvasSplash : MonoBehaviour
     }
     void SetSplash()
     {
-        float screenRatio = (float)Screen.height / (float)Screen.width;
+        float screenRatio = (float)Screen.height / Screen.width;
         if (screenRatio < 1.5f)
         {
             iPadSplash.SetActive(true);

@@ -227,7 +227,7 @@ public class GameOverPanelControl : MonoBehaviour
 
         AudioManager.Instance.playSFX("RewardedButton", 0.5f);
 
-        ParticleSystem particle = (ParticleSystem)Instantiate(MoneyParticle);
+        ParticleSystem particle = Instantiate(MoneyParticle);
         particle.transform.position = DoubleEarningButton.transform.position;
         particle.GetComponent<Renderer>().sortingOrder = 21;
 

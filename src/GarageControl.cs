@@ -327,10 +327,10 @@ public class GarageControl : MonoBehaviour
         if (SettingsPanelControl.Instance.VibrationOn)
         {
         }
-        ParticleSystem particle = Instantiate(MoneyParticle) as ParticleSystem;
+        ParticleSystem particle = Instantiate(MoneyParticle);
         particle.transform.position = CashRewardedButton.transform.position;
         particle.GetComponent<Renderer>().sortingOrder = 21;
-        TextMeshPro newMoneyText = Instantiate(MoneyText) as TextMeshPro;
+        TextMeshPro newMoneyText = Instantiate(MoneyText);
         newMoneyText.transform.position = CashRewardedButton.transform.position;
         newMoneyText.text = "+$" + amount.ToString();
         newMoneyText.DOFade(1, 0.5f).OnComplete(() =>
