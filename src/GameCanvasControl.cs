@@ -235,8 +235,8 @@ public class GameCanvasControl : MonoBehaviour
         else
         {
             
-            int cLevel = (((currentLevel - 1) / 10) + 1) * 10 + 1;
-            CompletionText.text = "下一个城市 " + cLevel;
+            int nextCityLevel = (((currentLevel - 1) / 10) + 1) * 10 + 1;
+            CompletionText.text = "下一个城市 " + nextCityLevel;
         }
 
 
@@ -367,10 +367,10 @@ public class GameCanvasControl : MonoBehaviour
     {
         for (int i = 0; i < sprites.Length; i++)
         {
-            Sprite tem = sprites[i];
+            Sprite temp = sprites[i];
             int randomIndex = Random.Range(i, sprites.Length);
             sprites[i] = sprites[randomIndex];
-            sprites[randomIndex] = tem;
+            sprites[randomIndex] = temp;
         }
     }
     void ReshuffleInspireText(string[] texts)
@@ -384,14 +384,14 @@ public class GameCanvasControl : MonoBehaviour
         }
     }
 
-    void ReshuffleInspireEmoji(int[] texts)
+    void ReshuffleInspireEmoji(int[] emoji)
     {
-        for (int i = 0; i < texts.Length; i++)
+        for (int i = 0; i < emoji.Length; i++)
         {
-            int temp = texts[i];
-            int randomIndex = Random.Range(i, texts.Length);
-            texts[i] = texts[randomIndex];
-            texts[randomIndex] = temp;
+            int temp = emoji[i];
+            int randomIndex = Random.Range(i, emoji.Length);
+            emoji[i] = emoji[randomIndex];
+            emoji[randomIndex] = temp;
         }
     }
 

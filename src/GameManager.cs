@@ -164,12 +164,12 @@ public class GameManager : MonoBehaviour
 
             //Destroy all the cars that are hit by car enemy.
 
-            foreach (GameObject gameO in HitByCarEnemy)
+            foreach (GameObject hitObject in HitByCarEnemy)
             {
 
-                if (gameO)
+                if (hitObject)
                 {
-                    Destroy(gameO);
+                    Destroy(hitObject);
                 }
             }
             HitByCarEnemy.Clear();

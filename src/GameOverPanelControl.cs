@@ -142,8 +142,8 @@ public class GameOverPanelControl : MonoBehaviour
         LevelCompleteButton.SetActive(true);
 
         //increment games number
-        int gp = PlayerPrefs.GetInt("GamesPlayed");
-        PlayerPrefs.SetInt("GamesPlayed", gp + 1);
+        int gamesPlayed = PlayerPrefs.GetInt("GamesPlayed");
+        PlayerPrefs.SetInt("GamesPlayed", gamesPlayed + 1);
         DeviceSupport.Instance.GamesPlayed++;
     }
     private void showInterestitial()
@@ -279,13 +279,13 @@ public class GameOverPanelControl : MonoBehaviour
 
     public void OnLevelCOmpleteButtonPressed()
     {
-        int sg = DeviceSupport.Instance.GamesPlayed;
-        int gp = PlayerPrefs.GetInt("GamesPlayed");
-        if (gp % 10 == 0 && sg == 4)
+        int sessionGamesPlayed = DeviceSupport.Instance.GamesPlayed;
+        int gamesPlayed = PlayerPrefs.GetInt("GamesPlayed");
+        if (gamesPlayed % 10 == 0 && sessionGamesPlayed == 4)
         {
             DeviceSupport.Instance.showRateOnNextSession = true;
         }
-        else if (gp % 10 == 0 || DeviceSupport.Instance.showRateOnNextSession)
+        else if (gamesPlayed % 10 == 0 || DeviceSupport.Instance.showRateOnNextSession)
         {
             int num = PlayerPrefs.GetInt("AndroidReviewAppearNum");
             bool androidGiven = PlayerPrefs.GetInt("AndroidReviewGiven") == 1;

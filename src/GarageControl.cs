@@ -152,14 +152,14 @@ public class GarageControl : MonoBehaviour
 
     public int GetCurrentSubPanelNumber(bool smallSwipe, int direction) //calculate around which index of car buttons panel we are
     {
-        float iconHandling = 1f / (SubPanels.Length - 1); //-1 uncommon-vip
-        float abc = SR.horizontalNormalizedPosition;
-        if (abc <= 0)
+        float panelSpacing = 1f / (SubPanels.Length - 1); //-1 uncommon-vip
+        float position = SR.horizontalNormalizedPosition;
+        if (position <= 0)
         {
-            abc = 0;
+            position = 0;
         }
-        if (abc >= 1)
-            abc = 1;
+        if (position >= 1)
+            position = 1;
         if (!smallSwipe)
         {
             for (int i = 0; i < SubPanels.Length - 1; i++) //-1 uncommon-vip
@@ -168,14 +168,14 @@ public class GarageControl : MonoBehaviour
                 if (i == 0)
                 {
                     min = 0;
-                    max = iconHandling / 2;
+                    max = panelSpacing / 2;
                 }
                 else
                 {
-                    min = i * iconHandling - iconHandling / 2;
-                    max = i * iconHandling + iconHandling / 2;
+                    min = i * panelSpacing - panelSpacing / 2;
+                    max = i * panelSpacing + panelSpacing / 2;
                 }
-                if (abc >= min && abc < max)
+                if (position >= min && position < max)
                 {
                     return i;
                 }
@@ -197,12 +197,12 @@ public class GarageControl : MonoBehaviour
     private void GotoDirectCurrentSeletedPanel(int selectedPanelNo)
     {
         SelectedSubPanelNumber = selectedPanelNo;
-        float iconHandling = 1f / (SubPanels.Length - 1);//-1 uncommon-vip
-        float values = iconHandling * selectedPanelNo;
-        if (values >= 1)
-            values = 1;
-        SR.horizontalNormalizedPosition = values;
-        savedHorizontalValue = values;
+        float panelSpacing = 1f / (SubPanels.Length - 1);//-1 uncommon-vip
+        float targetPosition = panelSpacing * selectedPanelNo;
+        if (targetPosition >= 1)
+            targetPosition = 1;
+        SR.horizontalNormalizedPosition = targetPosition;
+        savedHorizontalValue = targetPosition;
         startComplete = true;
         if (selectedPanelNo == SubPanels.Length - 1) //-1 uncommon-vip
         {
@@ -270,11 +270,11 @@ public class GarageControl : MonoBehaviour
 
     private void LerpToButton()
     {
-        float iconHandling = 1f / (SubPanels.Length - 1); //-1 uncommon-vip
-        float values = iconHandling * SelectedSubPanelNumber;
-        if (values >= 1)
-            values = 1;
-        float value = Mathf.Lerp(SR.horizontalNormalizedPosition, values, 10 * Time.deltaTime);
+        float panelSpacing = 1f / (SubPanels.Length - 1); //-1 uncommon-vip
+        float targetPosition = panelSpacing * SelectedSubPanelNumber;
+        if (targetPosition >= 1)
+            targetPosition = 1;
+        float value = Mathf.Lerp(SR.horizontalNormalizedPosition, targetPosition, 10 * Time.deltaTime);
         SR.horizontalNormalizedPosition = value;
         savedHorizontalValue = value;
         ButtonAtivity();
