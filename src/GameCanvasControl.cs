@@ -195,8 +195,8 @@ public class GameCanvasControl : MonoBehaviour
         {
             CityNameImage.transform.localScale = 0.8f * Vector3.one;
             
-            RectTransform rc1 = PickUpPanel.GetComponent<RectTransform>();
-            rc1.anchoredPosition = new Vector2(rc1.anchoredPosition.x, 692);
+            RectTransform rectTransform = PickUpPanel.GetComponent<RectTransform>();
+            rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, 692);
 
         }
 
@@ -210,8 +210,8 @@ public class GameCanvasControl : MonoBehaviour
             longDeviceSet = true;
             TopPanel.anchoredPosition = new Vector2(TopPanel.anchoredPosition.x, TopPanel.anchoredPosition.y - 50f);
             TopPanel.transform.GetChild(0).localScale = 0.8f * Vector3.one;
-            RectTransform rc = TopPanel.transform.GetChild(0).GetComponent<RectTransform>();
-            rc.anchoredPosition = new Vector2(rc.anchoredPosition.x + 5f, rc.anchoredPosition.y);
+            RectTransform rectTransform = TopPanel.transform.GetChild(0).GetComponent<RectTransform>();
+            rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x + 5f, rectTransform.anchoredPosition.y);
         }
 
         HomePanelControl.Instance.EnableHomePanel();

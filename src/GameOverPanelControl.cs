@@ -205,9 +205,9 @@ public class GameOverPanelControl : MonoBehaviour
         Ad.AdsSystem.GetInstance().ShowVideo(OnCollect2X);
     }
 
-    private void OnCollect2X(string str)
+    private void OnCollect2X(string result)
     {
-        if(str == "SUCCEED")
+        if(result == "SUCCEED")
         {
             Give2XMoney();
         }
@@ -287,10 +287,10 @@ public class GameOverPanelControl : MonoBehaviour
         }
         else if (gamesPlayed % 10 == 0 || DeviceSupport.Instance.showRateOnNextSession)
         {
-            int num = PlayerPrefs.GetInt("AndroidReviewAppearNum");
+            int reviewAppearNum = PlayerPrefs.GetInt("AndroidReviewAppearNum");
             bool androidGiven = PlayerPrefs.GetInt("AndroidReviewGiven") == 1;
             bool internet = Application.internetReachability != NetworkReachability.NotReachable;
-            if (!androidGiven && num < 3 && internet)
+            if (!androidGiven && reviewAppearNum < 3 && internet)
             {
                 PlayerPrefs.SetInt("AndroidReviewAppearNum", PlayerPrefs.GetInt("AndroidReviewAppearNum") + 1);
             }
@@ -308,9 +308,9 @@ public class GameOverPanelControl : MonoBehaviour
         Ad.AdsSystem.GetInstance().ShowVideo(OnSecondChance);
     }
 
-    private void OnSecondChance(string str)
+    private void OnSecondChance(string result)
     {
-        if (str == "SUCCEED")
+        if (result == "SUCCEED")
         {
             GameManager.GiveSecondChance();
         }

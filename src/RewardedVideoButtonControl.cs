@@ -19,9 +19,9 @@ public class RewardedVideoButtonControl : MonoBehaviour
         }
     }
 
-    private void OnRewardedVideo(string str)
+    private void OnRewardedVideo(string result)
     {
-        if (str == "SUCCEED")
+        if (result == "SUCCEED")
         {
             PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + Reward);
             GarageControl.Instance.GiveDollar(Reward);
