@@ -94,14 +94,12 @@ public class GameOverPanelControl : MonoBehaviour
             CashTextPanel.SetActive(true);
         });
 
-        bool completed = Car.LevelComplete;
-
         DOTween.Kill("NoThanksButtonFade", false);
         DOTween.Kill("NoThanksButtonBig", false);
         LevelCompleteButton.transform.localScale = Vector3.one;
         LevelCompleteButton.transform.GetChild(0).GetComponent<Text>().DOFade(1f, 0.25f);
 
-        if (completed)
+        if (Car.LevelComplete)
         {
             LevelCompleteButton.transform.GetChild(0).GetComponent<Text>().text = "点击继续";
 
