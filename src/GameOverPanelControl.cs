@@ -140,8 +140,7 @@ public class GameOverPanelControl : MonoBehaviour
         LevelCompleteButton.SetActive(true);
 
         //increment games number
-        int gamesPlayed = PlayerPrefs.GetInt("GamesPlayed");
-        PlayerPrefs.SetInt("GamesPlayed", gamesPlayed + 1);
+        PlayerPrefs.SetInt("GamesPlayed", PlayerPrefs.GetInt("GamesPlayed") + 1);
         DeviceSupport.Instance.GamesPlayed++;
     }
     private void showInterestitial()
