@@ -77,7 +77,7 @@ public class GarageControl : MonoBehaviour
         }
         int id = PlayerPrefs.GetInt("CarId");
         string type = PlayerPrefs.GetString("CarType");
-        if(type == "NormalCar")
+        if(type == nameof(TargetWalker.CarTypeEnum.NormalCar))
         {
             SubGarageControl sgc = SubPanels[0].GetComponent<SubGarageControl>();
             if(id >= sgc.IndexMin && id < sgc.IndexMax)
@@ -93,7 +93,7 @@ public class GarageControl : MonoBehaviour
                 }
             }
         }
-        else if(type == "VideoCar")
+        else if(type == nameof(TargetWalker.CarTypeEnum.VideoCar))
         {
             SubGarageControl sgc = SubPanels[2].GetComponent<SubGarageControl>();
             if (id >= sgc.IndexMin && id < sgc.IndexMax)
@@ -101,7 +101,7 @@ public class GarageControl : MonoBehaviour
                 return 2;
             }
         }
-        else if(type == "VIPCar")
+        else if(type == nameof(TargetWalker.CarTypeEnum.VIPCar))
         {
             return SubPanels.Length - 1;
         }
@@ -288,7 +288,7 @@ public class GarageControl : MonoBehaviour
         if (remain == 0)
         {
             PlayerPrefs.SetInt("VideoCar" + CarId.ToString(), 1);
-            PlayerPrefs.SetString("CarType", "VideoCar");
+            PlayerPrefs.SetString("CarType", nameof(TargetWalker.CarTypeEnum.VideoCar));
             PlayerPrefs.SetInt("CarId", CarId);
             represetAllTheButtons();
             for(int i = 0; i < SubPanels.Length; i++)
