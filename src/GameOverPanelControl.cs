@@ -289,7 +289,7 @@ public class GameOverPanelControl : MonoBehaviour
             bool internet = Application.internetReachability != NetworkReachability.NotReachable;
             if (!androidGiven && reviewAppearNum < 3 && internet)
             {
-                PlayerPrefs.SetInt("AndroidReviewAppearNum", PlayerPrefs.GetInt("AndroidReviewAppearNum") + 1);
+                PlayerPrefs.SetInt("AndroidReviewAppearNum", reviewAppearNum + 1);
             }
 
             DeviceSupport.Instance.showRateOnNextSession = false;
